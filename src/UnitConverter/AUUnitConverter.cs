@@ -415,7 +415,7 @@ namespace BelneLia.AUUnitConverter
             bool ok = GetConversionFactors(unitType, inUnitLabel, out a, out b);
 
             // guard against divide by 0 
-            if (ok && (a != 0) && (inUnitLabel != GetInternalUnit(unitType)))
+            if (ok && (a != 0))
             {
                 double inVal, outVal;
 
@@ -535,8 +535,8 @@ namespace BelneLia.AUUnitConverter
             double a, b;
             bool ok = GetConversionFactors(unitType, outUnitLabel, out a, out b);
 
-            // guard against converting into the internal unit
-            if (ok && (outUnitLabel != GetInternalUnit(unitType)))
+            // guard against a label not found in the unit type
+            if (ok)
             {
                 double inVal, outVal;
 
@@ -593,7 +593,7 @@ namespace BelneLia.AUUnitConverter
             bool ok2 = GetConversionFactors(unitType, outUnitLabel, out aExt, out bExt);
 
             // guard against divide by 0 
-            if (ok && ok2 && (aInt != 0) && (outUnitLabel != GetInternalUnit(unitType)))
+            if (ok && ok2 && (aInt != 0))
             {
                 double inVal, outVal;
 

@@ -107,6 +107,7 @@ namespace UnitConverter.Tests
             ArrayList values = converter.ConvertValuesToInternalUnits("Mass", new ArrayList { 1000.0, 500.0 }, "kg");
             Assert.Equal(1, (double)values[0], 9);
             Assert.Equal(0.5, (double)values[1], 9);
+            Assert.Equal(new object[] { 2.0 }, converter.ConvertValuesToInternalUnits("Mass", new ArrayList { 2.0 }, "tonne").ToArray());
         }
 
         [Fact]
@@ -120,6 +121,7 @@ namespace UnitConverter.Tests
             ArrayList values = converter.ConvertValuesFromInternalUnits("Temperature", new ArrayList { 0.0, 100.0 }, "°F");
             Assert.Equal(32, (double)values[0], 9);
             Assert.Equal(212, (double)values[1], 9);
+            Assert.Equal(new object[] { 100.0 }, converter.ConvertValuesFromInternalUnits("Temperature", new ArrayList { 100.0 }, "°C").ToArray());
         }
 
         [Fact]
@@ -132,6 +134,7 @@ namespace UnitConverter.Tests
             ArrayList values = converter.ConvertValues("Energy", new ArrayList { 1.0, 2.5 }, "MJ", "kJ");
             Assert.Equal(1000, (double)values[0], 9);
             Assert.Equal(2500, (double)values[1], 9);
+            Assert.Equal(new object[] { 2.5 }, converter.ConvertValues("Energy", new ArrayList { 2500.0 }, "MJ", "GJ").ToArray());
         }
     }
 }
