@@ -140,15 +140,15 @@ namespace BelneLia.AUUnitConverter
         string GetUnitNumber(string unitType)
         {
             string unitNum = "";
-            string unittype = "";
+            string rowUnitType = "";
 
             string upcaseUnitType = unitType.ToUpper();
 
             foreach (DataRow UnitRow in m_dsUOM.Tables["UnitTypes"].Rows)
             {
-                unittype = UnitRow["Unit Type"].ToString().ToUpper();
+                rowUnitType = UnitRow["Unit Type"].ToString().ToUpper();
 
-                if (unittype.Equals(upcaseUnitType))
+                if (rowUnitType.Equals(upcaseUnitType))
                 {
                     unitNum = UnitRow["ID"].ToString();
                 }
@@ -192,9 +192,9 @@ namespace BelneLia.AUUnitConverter
 
         public string GetUnitType(string UnitLabel)
         {
-            string UnitTypeIDs = "[Unit Name]='" + UnitLabel.Replace("'", "''") + "'";
+            string unitNameFilter = "[Unit Name]='" + UnitLabel.Replace("'", "''") + "'";
 
-            DataRow[] IdRow = m_dsUOM.Tables["Factors"].Select(UnitTypeIDs);
+            DataRow[] IdRow = m_dsUOM.Tables["Factors"].Select(unitNameFilter);
 
             if (IdRow.Length > 1)
             {
@@ -219,13 +219,13 @@ namespace BelneLia.AUUnitConverter
             if (unitNum.Length == 0) return null;
 
             ArrayList unitLabels = new ArrayList();
-            string unittype = "";
+            string unitTypeNum = "";
 
             foreach (DataRow UFactorRow in m_dsUOM.Tables["Factors"].Rows)
             {
-                unittype = UFactorRow["Unit Type"].ToString();
+                unitTypeNum = UFactorRow["Unit Type"].ToString();
 
-                if (unittype.Equals(unitNum))
+                if (unitTypeNum.Equals(unitNum))
                 {
                     unitLabels.Add(UFactorRow["Unit Name"]);
                 }
@@ -262,17 +262,17 @@ namespace BelneLia.AUUnitConverter
 
             if (unitNum.Length == 0) return false;
 
-            string unittypenum = "", unitname = "", tastfUpperCase = unitLabel.ToUpper();
+            string unitTypeNum = "", unitname = "", upcaseUnitLabel = unitLabel.ToUpper();
 
             foreach (DataRow UFactorRow in m_dsUOM.Tables["Factors"].Rows)
             {
-                unittypenum = UFactorRow["Unit Type"].ToString();
+                unitTypeNum = UFactorRow["Unit Type"].ToString();
 
-                if (unittypenum.Equals(unitNum))
+                if (unitTypeNum.Equals(unitNum))
                 {
                     unitname = UFactorRow["Unit Name"].ToString().ToUpper();
 
-                    if (unitname.Equals(tastfUpperCase))
+                    if (unitname.Equals(upcaseUnitLabel))
                     {
                         a = (double)UFactorRow["a"];
                         b = (double)UFactorRow["b"];
