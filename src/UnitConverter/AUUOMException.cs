@@ -34,7 +34,7 @@ namespace BelneLia.AUUnitConverter
 
         public ATEseverity Severity
         {
-            get { return Severity = m_severity; }
+            get { return m_severity; }
             set { m_severity = value; }
         }
     }
