@@ -76,11 +76,9 @@ namespace BelneLia.AUUnitConverter
             string sProductVersion = String.Join(".", ver.Major.ToString(), ver.Minor.ToString());
             RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\BelneLia\\Bravilio Utilities\\" + sProductVersion + "\\Dir");
 
-            string rootFolder = m_UOMdbLocation;
-            if (rootFolder.Length == 0)
+            if (m_UOMdbLocation.Length == 0)
             {
                 m_UOMdbLocation = key.GetValue("Bin").ToString() + "UnitConversion.mdf";
-                rootFolder = m_UOMdbLocation;
             }
 
             // check for empty db location or path
@@ -92,7 +90,7 @@ namespace BelneLia.AUUnitConverter
             string server = "(localdb)\\AUPInstance" + ver.Major.ToString();
             SqlConnectionStringBuilder connectionBuilder = new SqlConnectionStringBuilder();
             connectionBuilder.DataSource = server;
-            connectionBuilder.AttachDBFilename = rootFolder;
+            connectionBuilder.AttachDBFilename = m_UOMdbLocation;
             connectionBuilder.IntegratedSecurity = true;
             connectionBuilder.InitialCatalog = "UnitConversion";
             connectionBuilder.ConnectTimeout = 300;
@@ -162,9 +160,7 @@ namespace BelneLia.AUUnitConverter
 
         public bool Initialize()
         {
-            bool initialized = ReadUOMDatabase();
-
-            return initialized;
+            return ReadUOMDatabase();
         }
         public ArrayList GetUnitGroups()
         {
