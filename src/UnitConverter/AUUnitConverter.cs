@@ -235,10 +235,10 @@ namespace BelneLia.AUUnitConverter
         /// The following equation should be use to convert a value of a specific
         /// unit type to from one unit to OTHER units in the same unit type.
         /// 
-        /// Value = a * Value + b
+        /// y = a * x + b
         /// 
-        /// Where Value is the original value to be convert and 
-        /// Value is any of the other allowable units (i.e. C, K, F, R ...).
+        /// Where x is the original value in the internal unit and 
+        /// y is its value in any of the other allowable units (i.e. C, K, F, R ...).
         /// 
         /// </summary>
         /// <param name="unitType">Unit type of the unit label.</param>
